@@ -79,9 +79,11 @@ namespace AdbHelpBootLoad
 
             Process proce = new Process();
             proce.OutputDataReceived += new DataReceivedEventHandler(OutputHandler);
+            proce.ErrorDataReceived += new DataReceivedEventHandler((sender, errLine) => Tools.Log(errLine.Data));   // 读取错误输出，避免缓冲区写满时脚本阻塞
             proce.StartInfo = processStartInfo;
             proce.Start();
             proce.BeginOutputReadLine();
+            proce.BeginErrorReadLine();
             Tools.Log("启动:" + cmdPath + " 完成！");
             showTips("启动:" + cmdPath + " 完成！");
         }
