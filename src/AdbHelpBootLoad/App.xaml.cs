@@ -8,21 +8,17 @@ namespace AdbHelpBootLoad
     /// </summary>
     public partial class App : Application
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()
         {
-            this.StartupUri = new System.Uri("MainWindow.xaml", System.UriKind.Relative);
+            this.StartupUri = new Uri("MainWindow.xaml", UriKind.Relative);
         }
 
-        [System.STAThreadAttribute()]
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
+        [STAThread]
         public static void Main()
         {
             SplashScreen splashScreen = new SplashScreen("bootlogo.png");
             splashScreen.Show(true);
-            AdbHelpBootLoad.App app = new AdbHelpBootLoad.App();
+            App app = new App();
             app.InitializeComponent();
             app.Run();
         }
