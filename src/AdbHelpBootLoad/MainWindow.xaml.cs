@@ -60,7 +60,7 @@ namespace AdbHelpBootLoad
                 Tools.Log("当前路径不存在cmd脚本，使用默认路径下的文件：" +  path1);
             }
 
-            bootTimeStart = getMillisecond();
+            bootTimeStart = getFileTime();
 
             bootCmd(path1);
             bootCmd(path2);
@@ -127,9 +127,9 @@ namespace AdbHelpBootLoad
             }
             if (line.Contains("primaryStage.show") && line.Contains("JavaFX Application Thread"))
             {
-                var now = getMillisecond();
+                var now = getFileTime();
 
-                var time = (now - this.bootTimeStart) / 10000;
+                var time = (now - this.bootTimeStart) / TimeSpan.TicksPerMillisecond;
 
                 var text = "AdbHelp 启动完成,"+ time +" ms";
                 Tools.Log("\n\n\n\n" + text + "\n\n\n\n\n");
@@ -151,7 +151,7 @@ namespace AdbHelpBootLoad
             }));
         }
 
-        private long getMillisecond()
+        private long getFileTime()
         {
             return DateTime.Now.ToFileTime();
         }
