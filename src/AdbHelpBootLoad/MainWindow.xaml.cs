@@ -92,11 +92,11 @@ namespace AdbHelpBootLoad
         {
             if (isUiInited)
             {
-                Application.Current.Dispatcher.Invoke((System.Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     bootText.Text = tips;
                     Tools.Log("Text UI 显示文字：" + tips);
-                }));
+                });
             }
             else
             {
@@ -145,10 +145,10 @@ namespace AdbHelpBootLoad
 
         private void ExitUI()
         {
-            Application.Current.Dispatcher.Invoke((System.Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 this.Close();
-            }));
+            });
         }
 
         private long getFileTime()
